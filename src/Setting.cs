@@ -1,5 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
 
 /// <summary>
 /// Music on/off overlay; it tweens in on Start and out on any button, and on the outgoing tween

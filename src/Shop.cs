@@ -1,5 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
 
 /// <summary>
 /// Shop overlay; all tweens play in on Start and reverse on "Return".
