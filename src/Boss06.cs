@@ -14,8 +14,6 @@ public class Boss06 : Boss
 
 	
 
-	int blood = 0;
-
 	float amount;
 
 	
@@ -107,9 +105,8 @@ public class Boss06 : Boss
 
 				case "shoot1":
 
-					// maxBlood / blood is at least 1 while blood is positive, so none of these
-					// thresholds below 1 can be reached.
-					if(((float)maxBlood / (float)blood) < 0.3f)
+					// The guns change as the share of health left falls below 0.7, 0.5 and 0.3.
+					if(((float)blood / (float)maxBlood) < 0.3f)
 
 					{
 
@@ -119,7 +116,7 @@ public class Boss06 : Boss
 
 					}
 
-					else if(((float)maxBlood / (float)blood) < 0.5f)
+					else if(((float)blood / (float)maxBlood) < 0.5f)
 
 					{
 
@@ -127,7 +124,7 @@ public class Boss06 : Boss
 
 					}
 
-					else if(((float)maxBlood / (float)blood) < 0.7f)
+					else if(((float)blood / (float)maxBlood) < 0.7f)
 
 					{
 

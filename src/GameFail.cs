@@ -11,7 +11,7 @@ public class GameFail : IgnoreTimeScale {
 	//curButton保存当前按的按钮
 	string curButton;
 	float t;
-	int timer;
+	int timer=10;
 	bool pause;
 	//用来保存真实的时间
 	float thisDeltaTime;
@@ -118,8 +118,7 @@ public class GameFail : IgnoreTimeScale {
 		if(!UIManager.isClickButton){
 			if(!pause){
 				t+=thisDeltaTime;
-				// One tick every 2 real seconds; timer starts at 0 unless set elsewhere, so the
-				// first tick already reaches the restart branch.
+				// One tick every 2 real seconds from 10, so the restart comes after 20 seconds.
 				if(t>2){
 					t=0;
 					timer--;

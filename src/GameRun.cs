@@ -292,9 +292,9 @@ public class GameRun : MonoBehaviour {
 		if(result=="Positive"){
 			//花费金币兑换
 			if(UIManager.LessGold(2000)){
-				// This checks skillPropType for the gift, but the single-skill branch uses
-				// skillTipType, which the Skill0x buttons set just before opening the dialog.
-				if(UIManager.skillPropType==4){
+				// skillTipType is set by the Skill0x buttons, and by Skill05 to 4 for the gift,
+				// just before the dialog opens.
+				if(skillTipType==4){
 					UIManager.skillNum[0]+=5;
 					UIManager.skillNum[1]+=5;
 					UIManager.skillNum[2]+=5;
@@ -322,7 +322,7 @@ public class GameRun : MonoBehaviour {
 		// "buy" is the result sent back after that purchase succeeds.
 		if(result=="buy"){
 			try {
-				if(UIManager.skillPropType==4){
+				if(skillTipType==4){
 					UIManager.skillNum[0]+=5;
 					UIManager.skillNum[1]+=5;
 					UIManager.skillNum[2]+=5;

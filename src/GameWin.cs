@@ -10,7 +10,7 @@ public class GameWin : IgnoreTimeScale {
 	public UILabel[] enemeLabel;
 	//curButton保存当前按的按钮
 	string curButton;
-	int[] curEnemyNum;
+	int[] curEnemyNum=new int[6];
 	float t;
 	void Start(){
 		
@@ -55,8 +55,7 @@ public class GameWin : IgnoreTimeScale {
 			t+=UpdateRealTimeDelta()*8;
 			if(t>0.05f){
 				t=0;
-				// Six enemy types are assumed here, and curEnemyNum must be assigned with at least
-				// six entries before this runs.
+				// Six enemy types are assumed here, as in UIManager.enemyNum.
 				for(int i=0;i<6;i++){
 					if(curEnemyNum[i]<UIManager.enemyNum[i]){
 						curEnemyNum[i]+=1;

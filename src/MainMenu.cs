@@ -187,20 +187,23 @@ public class MainMenu : MonoBehaviour {
 		    }
 		    return;
 		}
-		// Buttons 4 and 5 skip the animation and the lock, so the About and Help cases in
-		// AnimaFinish are never reached from here.
+		// Buttons 4 and 5 animate out like 1 and 3, and AnimaFinish opens About and Help.
 		if(curButton == "4")
 		{
-			AndroidJavaClass pm = new AndroidJavaClass("com.gamemenu.engine.SDK");
-      		pm.CallStatic("onShowMore");
+			UIManager.isClickButton = true;
 			
+			for(int i = 0;i < anima.Length;i++){
+			  anima[i].Toggle();
+		    }
 			return;
 		}
 		if(curButton == "5")
 		{
-			AndroidJavaClass pm = new AndroidJavaClass("com.gamemenu.engine.SDK");
-      		pm.CallStatic("onShowMore");
+			UIManager.isClickButton = true;
 			
+			for(int i = 0;i < anima.Length;i++){
+			  anima[i].Toggle();
+		    }
 			return;
 		}
 		if(curButton == "6")
@@ -211,7 +214,7 @@ public class MainMenu : MonoBehaviour {
 		}
 		if(curButton == "7")
 		{
-			
+			UIManager.UIManagerScript.InsGift(-10);
 			return;
 		}
 		// Falls through with no lock and no animation.

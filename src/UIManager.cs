@@ -276,9 +276,8 @@ public class UIManager : MonoBehaviour {
 		if(Gold == 30000) {
 			return true;
 		}
-		// The strict > means the player can never spend down to exactly 0. For example, 2000 coins
-		// cannot buy an item that costs 2000.
-		if(golds - Gold > 0) {
+		// The player may spend down to exactly 0: 2000 coins buy an item that costs 2000.
+		if(golds - Gold >= 0) {
 			golds -= Gold;
 			return true;
 		} 
