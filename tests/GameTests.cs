@@ -46,6 +46,13 @@ public class GameTests : World {
 		Assert.Equal("4", g.skillLabel[0].text);
 		Engine.Run(2.1f);
 		Assert.True(g.propBox[0].enabled);
+		PCManager.blood = 10;
+		UIManager.skillNum[2] = 1;
+		Press(g, "Skill02");
+		Press(g, "Skill03");
+		Engine.Step(0.02f);
+		Assert.Equal(80, PCManager.blood);
+		Assert.Equal("L", g.fireSprite.spriteName);
 		Press(g, "Skill04");
 		Assert.Equal(0, Time.timeScale);
 		Answer("Positive");
