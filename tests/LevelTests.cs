@@ -119,8 +119,8 @@ public class LevelTests : World {
 		Assert.Equal(0, b.gameObject.layer);
 		Hit(3);
 		Assert.Equal(1, b.flower[4].intervalTime);
-		b.SendMessage("ApplyDamage", 100);
-		Engine.Run(.1f);
+		PCManager.PCManagerScript.Skill();
+		Engine.Run(.3f);
 		Assert.False(b.flower[4].enabled);
 		Won();
 	}
@@ -134,7 +134,7 @@ public class LevelTests : World {
 		foreach(int n in new[]{35, 20, 20}) {
 			b.SendMessage("ApplyDamage", n);
 			Engine.Step(.02f);
-			Assert.Equal(b.blood < 50 ? b.blood < 30 : false, f[0].enabled);
+			Assert.Equal(b.blood < 30, f[0].enabled);
 			Assert.Equal(b.blood > 50 || b.blood < 30, f[1].enabled);
 		}
 		PCManager.PCManagerScript.Skill();
@@ -185,5 +185,208 @@ public class LevelTests : World {
 		Assert.Equal("dead", b.state);
 		Won();
 		Assert.Equal(4, Tagged("Boom"));
+	}
+
+	static Collider Col(string name, string tag = null, GameObject parent = null) {
+		GameObject go = parent ? Child(parent, name, tag) : new GameObject(name);
+		if(tag != null) go.tag = tag;
+		return go.AddComponent<BoxCollider>();
+	}
+
+	[Fact]
+	public void TerrainCycle() {
+		Transform seg = Prefab("Seg", typeof(Collision)).transform;
+		Transform g = null;
+		Levels(() => {
+			GeomorphicCycle c = new GameObject("Terrain").AddComponent<GeomorphicCycle>();
+			c.cycle1 = new[]{new Cycle{obj = seg, length = 10}, new Cycle{obj = seg, length = 20}};
+			c.cycle2 = new Cycle[0];
+			(g = c.transform).position = Vector3.one;
+			UnityEngine.Object.Instantiate(seg).parent = g;
+		});
+		Play();
+		Collider enter = Col("a", "TriggerEnter");
+		for(int i = 1; i < 3; i ++) {
+			g.GetChild(i - 1).SendMessage("OnTriggerEnter", enter);
+			Assert.Equal(new Vector3(0, 0, i * 20 - 10), g.GetChild(i).localPosition);
+		}
+		Assert.Equal(6, manager.controlScript.moveSpeed);
+		g.GetChild(2).SendMessage("OnTriggerEnter", enter);
+		Assert.Equal(3, g.childCount);
+		Assert.Equal(0, manager.controlScript.moveSpeed);
+		g.GetChild(0).SendMessage("OnTriggerEnter", Col("b", "TriggerExit"));
+		Engine.Step(.02f);
+		Assert.Equal(2, g.childCount);
+	}
+
+	[Fact]
+	public void TerrainHits() {
+		Levels();
+		Play();
+		TerrainCollision t = new GameObject("T").AddComponent<TerrainCollision>();
+		t.destroyParticle = reward;
+		t.destroyParticle1 = boom;
+		GameObject b = new GameObject("B"), p = new GameObject("P");
+		Col("Boss", null, b).transform.position = new Vector3(0, 0, 60);
+		Col("Plane", "NpcPlaneTag", p).transform.position = new Vector3(5, 70, 40);
+		foreach(Transform c in new[]{b.transform.GetChild(0), p.transform.GetChild(0)}) t.SendMessage("OnTriggerEnter", c.GetComponent<Collider>());
+		Engine.Step(.02f);
+		Assert.False(b || p);
+		Assert.Equal(manager.gameCameraTrans.position.y - 10, GameObject.FindGameObjectWithTag("Boom").transform.position.y, 3);
+		Assert.Equal(new Vector3(5, 70, 40), GameObject.FindGameObjectWithTag("Reward").transform.position);
+	}
+
+	[Fact]
+	public void ControlRig() {
+		Levels();
+		Play();
+		Transform pc = control.Find("Plane");
+		pc.localPosition = new Vector3(-30, 0, 0);
+		float z = control.position.z;
+		Engine.Run(.5f);
+		Assert.Equal(0, control.position.x);
+		Assert.Equal(z + 3, control.position.z, 3);
+		Engine.Run(1.5f);
+		Assert.Equal(-5, control.position.x, 0);
+		pc.localPosition = new Vector3(30, 0, 0);
+		Engine.Run(2);
+		Assert.Equal(5, control.position.x, 0);
+		manager.uiState = S.GamePause;
+		Engine.Run(1);
+		Assert.Equal(z + 24, control.position.z, 3);
+		manager.uiState = S.SelectLevels;
+		pc.localPosition = -pc.localPosition;
+		Engine.Run(1);
+		Assert.Equal(5, control.position.x, 0);
+		Assert.Equal(z + 30, control.position.z, 3);
+	}
+
+	[Fact]
+	public void MoveRotateTexEffects() {
+		Transform m = new GameObject("M").AddComponent<Move>().transform, r = new GameObject("R").AddComponent<Rotate>().transform;
+		m.GetComponent<Move>().moveSpeed = 10;
+		GameObject t = new GameObject("T");
+		t.AddComponent<TexEffects>();
+		t.SendMessage("DestroyThis");
+		Engine.Run(.1f);
+		Assert.False(t);
+		Assert.Equal(280, r.eulerAngles.z, 2);
+		Assert.Equal(Vector3.zero, m.position);
+		manager.uiState = S.GameRun;
+		Engine.Run(.5f);
+		Assert.Equal(5, m.position.z, 3);
+	}
+
+	[Fact]
+	public void Pool() {
+		Levels(null, bullet);
+		Play();
+		Func<GameObject, GameObject> get = p => ObjectBuffer.InstantiateObject(p, Vector3.one, Quaternion.identity);
+		GameObject a = get(bullet), b = get(bullet), c = get(bullet);
+		Assert.NotSame(a, b);
+		Assert.True(a.active && b.active && c.active);
+		Assert.Equal(Vector3.one, b.transform.position);
+		Assert.Equal("CanDestroy", c.name);
+		ObjectBuffer.DestroyBufferObject(a);
+		ObjectBuffer.DestroyBufferObject(c);
+		Engine.Step(.02f);
+		Assert.False(c);
+		Assert.True(a && !a.active);
+		Assert.Same(a, get(bullet));
+		Assert.Null(get(boom));
+	}
+
+	[Fact]
+	public void Props() {
+		GameObject[] props = {boom, bullet, reward};
+		Levels(null, props);
+		Play();
+		for(int i = 0; i < 40; i ++) {
+			if(i == 10) {
+				Engine.Step(.02f);
+				Assert.Equal(10, Tagged("Boom"));
+				Assert.Equal(Vector3.up, GameObject.FindGameObjectWithTag("Boom").transform.position);
+				Assert.Equal(0, Tagged("Reward") + Tagged("NpcBulletTag"));
+				UIManager.curLevelID = 5;
+			}
+			GameObject g = new GameObject("R");
+			g.transform.position = Vector3.up;
+			g.AddComponent<RandomProps>().propObj = props;
+		}
+		Engine.Step(.02f);
+		Assert.True(Tagged("Reward") > 0 && Tagged("NpcBulletTag") > 0);
+		Assert.Equal(40, Tagged("Boom") + Tagged("Reward") + Tagged("NpcBulletTag"));
+	}
+
+	[Fact]
+	public void Explosion() {
+		AudioSource s = NGUITools.PlaySound(new AudioClip());
+		GameObject e = Prefab("E", typeof(ParticleEmitter));
+		e.tag = "E";
+		e.particleEmitter.maxEnergy = 1;
+		ExploControl x = null;
+		foreach(bool music in new[]{false, true}) {
+			UIManager.playMusic = music;
+			x = new GameObject("X").AddComponent<ExploControl>();
+			x.exploClip = new AudioClip();
+			x.ambientEmitters = music ? new[]{new ExplosionPart{gameObject = e, delay = .5f, yOffset = 2}, new ExplosionPart{gameObject = boom, delay = 1.2f}} : new ExplosionPart[0];
+			x.transform.position = Vector3.one;
+			Engine.Step(.02f);
+			Assert.Equal(music, s.clip == x.exploClip);
+		}
+		Engine.Run(.45f);
+		Assert.Equal(0, Tagged("E"));
+		Engine.Run(.1f);
+		Assert.Equal(new Vector3(1, 3, 1), GameObject.FindGameObjectWithTag("E").transform.position);
+		Assert.Equal(0, Tagged("Boom"));
+		Engine.Run(.7f);
+		Assert.Equal(1, Tagged("Boom"));
+		Engine.Run(.65f);
+		Assert.True(x);
+		Engine.Run(.2f);
+		Assert.False(x);
+	}
+
+	[Fact]
+	public void Sprite() {
+		GameObject go = new GameObject("S");
+		go.active = false;
+		MySprite m = go.AddComponent<MySprite>();
+		go.AddComponent<MeshFilter>();
+		go.AddComponent<Renderer>().sharedMaterial = new Material{mainTexture = new Texture2D(200, 100)};
+		m.atlas = new GameObject("A").AddComponent<UIAtlas>();
+		m.atlas.sprites = new[]{new UIAtlas.Sprite{name = "s", inner = new Rect(.25f, 0, .5f, .25f)}};
+		m.spriteName = "s";
+		go.active = true;
+		Engine.Step(.02f);
+		Mesh mesh = go.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(new Vector3(1, 0, -1), mesh.vertices[3]);
+		Assert.Equal(new[]{0, 1, 2, 1, 3, 2}, mesh.triangles);
+		Assert.Equal(new Vector2(.75f, .25f), mesh.uv[1]);
+		Assert.Equal(3.6f, go.transform.localScale.x, 4);
+		Assert.Equal(.9f, go.transform.localScale.z);
+		Assert.False(go.GetComponent<MySprite>());
+	}
+
+	[Fact]
+	public void Guns() {
+		Levels(null, bullet);
+		Play();
+		Flower f = new GameObject("F").AddComponent<Flower>();
+		f.bullet = bullet;
+		f.intervalTime = .5f;
+		f.transform.position = Vector3.one;
+		f.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Engine.Run(1.1f);
+		Assert.Equal(2, Tagged("NpcBulletTag"));
+		Transform b = GameObject.FindGameObjectWithTag("NpcBulletTag").transform;
+		Assert.Equal(Vector3.one, b.position);
+		Assert.Equal(90, b.eulerAngles.y, 3);
+		f.enabled = false;
+		Engine.Run(1);
+		f.enabled = true;
+		manager.uiState = S.GamePause;
+		Engine.Run(1);
+		Assert.Equal(2, Tagged("NpcBulletTag"));
 	}
 }
