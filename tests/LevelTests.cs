@@ -207,16 +207,16 @@ public class LevelTests : World {
 		Play();
 		Collider enter = Col("a", "TriggerEnter");
 		for(int i = 1; i < 3; i ++) {
-			g.GetChild(i - 1).SendMessage("OnTriggerEnter", enter);
-			Assert.Equal(new Vector3(0, 0, i * 20 - 10), g.GetChild(i).localPosition);
+			Children(g)[i - 1].SendMessage("OnTriggerEnter", enter);
+			Assert.Equal(new Vector3(0, 0, i * 20 - 10), Children(g)[i].localPosition);
 		}
 		Assert.Equal(6, manager.controlScript.moveSpeed);
-		g.GetChild(2).SendMessage("OnTriggerEnter", enter);
-		Assert.Equal(3, g.childCount);
+		Children(g)[2].SendMessage("OnTriggerEnter", enter);
+		Assert.Equal(3, Children(g).Count);
 		Assert.Equal(0, manager.controlScript.moveSpeed);
-		g.GetChild(0).SendMessage("OnTriggerEnter", Col("b", "TriggerExit"));
+		Children(g)[0].SendMessage("OnTriggerEnter", Col("b", "TriggerExit"));
 		Engine.Step(.02f);
-		Assert.Equal(2, g.childCount);
+		Assert.Equal(2, Children(g).Count);
 	}
 
 	[Fact]
@@ -229,7 +229,7 @@ public class LevelTests : World {
 		GameObject b = new GameObject("B"), p = new GameObject("P");
 		Col("Boss", null, b).transform.position = new Vector3(0, 0, 60);
 		Col("Plane", "NpcPlaneTag", p).transform.position = new Vector3(5, 70, 40);
-		foreach(Transform c in new[]{b.transform.GetChild(0), p.transform.GetChild(0)}) t.SendMessage("OnTriggerEnter", c.GetComponent<Collider>());
+		foreach(Transform c in new[]{Children(b.transform)[0], Children(p.transform)[0]}) t.SendMessage("OnTriggerEnter", c.GetComponent<Collider>());
 		Engine.Step(.02f);
 		Assert.False(b || p);
 		Assert.Equal(manager.gameCameraTrans.position.y - 10, GameObject.FindGameObjectWithTag("Boom").transform.position.y, 3);

@@ -154,7 +154,7 @@ public abstract class World {
 
 	public static List<Transform> Children(Transform parent) {
 		List<Transform> list = new List<Transform>();
-		for(int i = 0; i < parent.childCount; i ++) list.Add(parent.GetChild(i));
+		foreach(Transform t in parent) list.Add(t);
 		return list;
 	}
 

@@ -87,7 +87,6 @@ public class Camera : Behaviour {
 
 public class Renderer : Component {
 	public Material sharedMaterial;
-	public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 }
 
 public class Material : Object {

@@ -224,8 +224,6 @@ public sealed class Transform : Component, IEnumerable {
 		return null;
 	}
 	public Transform FindChild(string name) { return Find(name); }
-	public int childCount { get { return children.Count; } }
-	public Transform GetChild(int index) { return children[index]; }
 	public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 }
 }

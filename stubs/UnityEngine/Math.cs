@@ -22,7 +22,6 @@ public struct Vector3 {
 	public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 	public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 	public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-	public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 
 	public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 	public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -197,10 +196,6 @@ public static class Random {
 public struct Rect {
 	public float x, y, width, height;
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	public float xMin { get { return x; } }
-	public float yMin { get { return y; } }
-	public float xMax { get { return x + width; } }
-	public float yMax { get { return y + height; } }
 }
 
 public struct Ray {
