@@ -188,11 +188,11 @@ public class UIManager : MonoBehaviour {
 		if(giftTime == 0) {
 			
 		}
-		// This counts down one unit of giftTime every 2 seconds of play.
+		// This counts down one unit of giftTime every second of play.
 		if(giftTime > 0) {
 			giftT += Time.deltaTime;
-			if(giftT > 2) {
-				giftT = 0;
+			if(giftT > 1) {
+				giftT -= 1;
 				giftTime -- ;
 			}
 		}

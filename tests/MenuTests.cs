@@ -286,6 +286,8 @@ public class MenuTests : World {
 		Engine.Step(0.02f);
 		Assert.Equal("01:02:05", gift.timeLabel.text);
 		Assert.False(gift.get.active);
+		Engine.Run(20);
+		Assert.Equal("01:01:45", gift.timeLabel.text);
 		UIManager.giftTime = 1;
 		Engine.Run(2.1f);
 		Assert.True(gift.get.active);
