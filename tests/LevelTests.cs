@@ -171,7 +171,11 @@ public class LevelTests : World {
 		Boss08 b = Boss<Boss08>(-20, 100, 5, i => "BOSS08_0" + (6 - i));
 		Until("shoot1");
 		Assert.True(control.position.y < 64 && b.flower[1].enabled);
-		Hit(0, 1);
+		PCManager.PCManagerScript.Skill();
+		Engine.Step(.02f);
+		Assert.True(parts[0].layer == 0 && parts[1].layer == 0);
+		Assert.Equal(10, parts[2].GetComponent<BossPart>().blood);
+		Engine.Run(2);
 		Until("shoot2");
 		Assert.True(b.flower[2].enabled);
 		Hit(2);
