@@ -98,6 +98,7 @@ public class GameFail : IgnoreTimeScale {
 		}
 		if(result=="Positive"){
 			if(UIManager.LessGold(2000)){
+				UIManager.isClickButton=true;
 				for(int i=0;i<tween.Length;i++){
 					tween[i].Toggle();
 				}

@@ -203,6 +203,8 @@ public class GameTests : World {
 		Assert.Equal(new[]{"Low Coins"}, Tips());
 		UIManager.golds = 2000;
 		PCManager.life = 0;
+		Engine.Run(19.5f);
+		Assert.Equal("1", f.timerLabel.text);
 		Press(f, "Resurgence");
 		Answer("Positive");
 		Engine.Run(1.1f);
