@@ -498,6 +498,7 @@ public class SelectPlane : MonoBehaviour {
 						UIManager.UIManagerScript.SaveData();
 					}else{
 						Message.TipMessage("Low Coins");
+						UIManager.isClickButton = false;
 					}
 				}
 			}
