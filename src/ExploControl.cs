@@ -25,8 +25,9 @@ public class ExploControl : MonoBehaviour {
 		}
 		for(int i=0; i<ambientEmitters.Length; i++) {
 			StartCoroutine( InstantiateDelayed(ambientEmitters[i]) );
-			// The lifetime covers the longest delay plus particle energy, with 0.5 seconds added
-			// on top.
+			// The lifetime covers the longest delay, plus particle energy for a part with an
+			// emitter, with 0.5 seconds added on top.
+			maxDelay = Mathf.Max ( maxDelay,  ambientEmitters[i].delay);
 			if(ambientEmitters[i].gameObject.particleEmitter)
 				maxDelay = Mathf.Max ( maxDelay,  ambientEmitters[i].delay + ambientEmitters[i].gameObject.particleEmitter.maxEnergy);
 		}

@@ -55,6 +55,7 @@ public class Setting : MonoBehaviour {
 			Change();
 			UIManager.UIManagerScript.PlayMusic(-1);
 		}
+		UIManager.isClickButton = true;
 		anima.Toggle();
 	}
 }
