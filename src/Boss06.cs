@@ -106,7 +106,7 @@ public class Boss06 : Boss
 				case "shoot1":
 
 					// The guns change as the share of health left falls below 0.7, 0.5 and 0.3.
-					if(((float)blood / (float)maxBlood) < 0.3f)
+					if(((float)blood / maxBlood) < 0.3f)
 
 					{
 
@@ -116,7 +116,7 @@ public class Boss06 : Boss
 
 					}
 
-					else if(((float)blood / (float)maxBlood) < 0.5f)
+					else if(((float)blood / maxBlood) < 0.5f)
 
 					{
 
@@ -124,7 +124,7 @@ public class Boss06 : Boss
 
 					}
 
-					else if(((float)blood / (float)maxBlood) < 0.7f)
+					else if(((float)blood / maxBlood) < 0.7f)
 
 					{
 

@@ -240,10 +240,10 @@ public class SelectPlane : MonoBehaviour {
 			upLabel03.text = "c"+PCManager.PCManagerScript.pc[curPlane].attUpCoins[num];
 		}
 
-		// Integer fields are cast to float so the ratio is not truncated to 0.
-		fire.fillAmount = (float)PCManager.PCManagerScript.pc[curPlane].fireAtt/(float)PCManager.PCManagerScript.pc[curPlane].fireAttFull;
-		dodge.fillAmount = (float)PCManager.PCManagerScript.pc[curPlane].dodgeAtt/(float)PCManager.PCManagerScript.pc[curPlane].dodgeAttFull;
-		armor.fillAmount = (float)PCManager.PCManagerScript.pc[curPlane].armorAtt/(float)PCManager.PCManagerScript.pc[curPlane].armorAttFull;
+		// The dividend is cast to float so the ratio is not truncated to 0.
+		fire.fillAmount = (float)PCManager.PCManagerScript.pc[curPlane].fireAtt/PCManager.PCManagerScript.pc[curPlane].fireAttFull;
+		dodge.fillAmount = (float)PCManager.PCManagerScript.pc[curPlane].dodgeAtt/PCManager.PCManagerScript.pc[curPlane].dodgeAttFull;
+		armor.fillAmount = (float)PCManager.PCManagerScript.pc[curPlane].armorAtt/PCManager.PCManagerScript.pc[curPlane].armorAttFull;
 		if(fire.fillAmount>=1){
 			NGUITools.SetActive(shine[0].gameObject,false);
 		}else{
