@@ -10,7 +10,7 @@ public class GameWin : IgnoreTimeScale {
 	public UILabel[] enemeLabel;
 	//curButton保存当前按的按钮
 	string curButton;
-	int[] curEnemyNum=new int[6];
+	int[] curEnemyNum=new int[UIManager.enemyNum.Length];
 	float t;
 	void Start(){
 		
@@ -55,8 +55,7 @@ public class GameWin : IgnoreTimeScale {
 			t+=UpdateRealTimeDelta()*8;
 			if(t>0.05f){
 				t=0;
-				// Six enemy types are assumed here, as in UIManager.enemyNum.
-				for(int i=0;i<6;i++){
+				for(int i=0;i<UIManager.enemyNum.Length;i++){
 					if(curEnemyNum[i]<UIManager.enemyNum[i]){
 						curEnemyNum[i]+=1;
 					}
@@ -66,7 +65,7 @@ public class GameWin : IgnoreTimeScale {
 				enemeLabel[i].text=curEnemyNum[i]+"";
 			}
 
-			for(int i=0;i<6;i++){
+			for(int i=0;i<UIManager.enemyNum.Length;i++){
 				if(curEnemyNum[i]<UIManager.enemyNum[i]){
 					return;
 				}

@@ -204,9 +204,8 @@ public class UIManager : MonoBehaviour {
 	public void Init() {
 		ScreenNpcNum = 0;
 		bossOver = false;
-		Transform[] mcm = new Transform[0];
-		npcBoss = mcm;
-		for(int i = 0; i < 6; i ++) {
+		npcBoss = new Transform[0];
+		for(int i = 0; i < enemyNum.Length; i ++) {
 			enemyNum[i] = 0;
 		}
 		UIManagerScript.gameCamera = Camera.mainCamera;
