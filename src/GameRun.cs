@@ -93,7 +93,7 @@ public class GameRun : MonoBehaviour {
 	/// <summary>
 	/// Starts at 10 so the first low-health check can show the tip right away.
 	/// </summary>
-	float boodTime=10;
+	float bloodTime=10;
 	//判断敌机有几个
 	void GetEnemyAtt(){
 		if(skillTip){return;}
@@ -107,9 +107,9 @@ public class GameRun : MonoBehaviour {
 			skillTime=0;
 			
 		}else if(PCManager.blood<=40){
-			boodTime+=Time.deltaTime;
-			if(boodTime>=10){
-				boodTime=0;
+			bloodTime+=Time.deltaTime;
+			if(bloodTime>=10){
+				bloodTime=0;
 				skillTipType=1;
 				skillTipSprite.spriteName="Blood_01";
 				skillTipName.ChangeSprite("h",new Vector3(127,39,1));
@@ -210,10 +210,10 @@ public class GameRun : MonoBehaviour {
 		}
 		bloodSprite.alpha=bFlash;
 	}
-	float a,b,v;
-	int c;
+	float angle,targetAngle,turnSpeed;
+	int turn;
 	/// <summary>
-	/// c is 1 while the needle turns up, 2 while it turns down, 0 when at rest; speed v is the
+	/// turn is 1 while the needle turns up, 2 while it turns down, 0 when at rest; turnSpeed is the
 	/// whole gap per second, so the move takes about 1 s.
 	/// </summary>
 	void Blood(){
@@ -221,43 +221,43 @@ public class GameRun : MonoBehaviour {
 			flash=true;
 			
 			curBlood=PCManager.blood;
-			b=(100-curBlood)/100.0f*270;
-			a=bloodObj.eulerAngles.z;
-			if(a<0){
-				a=360-a;
+			targetAngle=(100-curBlood)/100.0f*270;
+			angle=bloodObj.eulerAngles.z;
+			if(angle<0){
+				angle=360-angle;
 			}
 			
 			//判断有没有大于270的时候,有就纠正过来
-			if(b>270){
-				b=270;
+			if(targetAngle>270){
+				targetAngle=270;
 			}
 			
 			//和当前角度进行判断
-			if(a<=b){
-				c=1;
+			if(angle<=targetAngle){
+				turn=1;
 				//变速值
-				v=b-a;
+				turnSpeed=targetAngle-angle;
 			}else{
-				c=2;
-				v=a-b;
+				turn=2;
+				turnSpeed=angle-targetAngle;
 			}
 		}
-		switch(c){
+		switch(turn){
 			case 1:
-				a+=Time.deltaTime*v;
-				if(a>=b){
-					a=b;
-					c=0;
+				angle+=Time.deltaTime*turnSpeed;
+				if(angle>=targetAngle){
+					angle=targetAngle;
+					turn=0;
 				}
-				bloodObj.eulerAngles=new Vector3(0,0,a);
+				bloodObj.eulerAngles=new Vector3(0,0,angle);
 				break;
 			case 2:
-				a-=Time.deltaTime*v;
-				if(a<=b){
-					a=b;
-					c=0;
+				angle-=Time.deltaTime*turnSpeed;
+				if(angle<=targetAngle){
+					angle=targetAngle;
+					turn=0;
 				}
-				bloodObj.eulerAngles=new Vector3(0,0,a);
+				bloodObj.eulerAngles=new Vector3(0,0,angle);
 				break;
 		}
 	}
