@@ -4,7 +4,7 @@ using System.Collections;
 public class Loading : MonoBehaviour {
 	
 	public Transform load;
-	private bool loodSuccend;
+	private bool loadSuccess;
 	
 	public GameObject startObj;
 	
@@ -34,8 +34,8 @@ public class Loading : MonoBehaviour {
 	void ButtonMessage(string name) {
 		// Starting only works after a load has finished and while no other UI holds focus.
 		// Clearing the flag stops a second tap from running this twice.
-		if(UIManager.UIFocus == string.Empty && loodSuccend){
-			loodSuccend = false;
+		if(UIManager.UIFocus == string.Empty && loadSuccess){
+			loadSuccess = false;
 			
 			if(UIManager.curLevelID + 1 > 9){
 				GameObject.Destroy(gameObject);
@@ -70,7 +70,7 @@ public class Loading : MonoBehaviour {
 		
 		yield return async;
 		
-		loodSuccend = true;
+		loadSuccess = true;
 
 		// Freezes the game under the start button until the player taps it.
 		Time.timeScale = 0;
@@ -83,7 +83,7 @@ public class Loading : MonoBehaviour {
 		
 		yield return async;
 		
-		loodSuccend = true;
+		loadSuccess = true;
 		
 		Time.timeScale = 0;
 		

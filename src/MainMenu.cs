@@ -12,7 +12,7 @@ public class MainMenu : MonoBehaviour {
 	/// fires.
 	/// </summary>
 	private string curButton;
-	private bool chackAnima;
+	private bool checkAnima;
 	private Animation uiAnima;
 	
 	public GameObject beauty;
