@@ -71,7 +71,7 @@ public class SelectPlane : MonoBehaviour {
 	/// instead of jumping.
 	/// </summary>
 	private int curCoins;
-	private int c;
+	private int coinsStep;
 	private float coinsTime = 0;
 	
 	void OnEnable(){
@@ -149,11 +149,11 @@ public class SelectPlane : MonoBehaviour {
 				if(curCoins<UIManager.golds){
 					coinsTime+=Time.deltaTime*(UIManager.golds-curCoins);
 					if(coinsTime>1){
-						c = (UIManager.golds-curCoins)/10;
-						if(c<1){
-							c=1;
+						coinsStep = (UIManager.golds-curCoins)/10;
+						if(coinsStep<1){
+							coinsStep=1;
 						}
-						curCoins += c;
+						curCoins += coinsStep;
 						if(curCoins>=UIManager.golds){
 							curCoins = UIManager.golds;
 						}
@@ -164,11 +164,11 @@ public class SelectPlane : MonoBehaviour {
 				else{
 					coinsTime+=Time.deltaTime*(curCoins-UIManager.golds);
 					if(coinsTime>1){
-						c = (curCoins-UIManager.golds)/10;
-						if(c<1){
-							c=1;
+						coinsStep = (curCoins-UIManager.golds)/10;
+						if(coinsStep<1){
+							coinsStep=1;
 						}
-						curCoins -= c;
+						curCoins -= coinsStep;
 						if(curCoins<=UIManager.golds){
 							curCoins = UIManager.golds;
 						}
@@ -383,7 +383,7 @@ public class SelectPlane : MonoBehaviour {
 		ChangeAtt();
 	}
 	
-	private float p;
+	private float arrowOffset;
 	private float t;
 	
 	/// <summary>
@@ -392,13 +392,13 @@ public class SelectPlane : MonoBehaviour {
 	/// </summary>
 	private void ChangeArrow(){
 		t+=Time.deltaTime * 40;
-		p = Mathf.PingPong(t,25);
+		arrowOffset = Mathf.PingPong(t,25);
 		if(curPlane==3){
 			arrowBox[0].enabled = false;
 			arrowTf[0].localPosition = new Vector3(0,0,0);
 		}else{
 			arrowBox[0].enabled = true;
-			arrowTf[0].localPosition = new Vector3(-p,0,0);
+			arrowTf[0].localPosition = new Vector3(-arrowOffset,0,0);
 		}
 		
 		if(curPlane==0){
@@ -406,7 +406,7 @@ public class SelectPlane : MonoBehaviour {
 			arrowTf[1].localPosition = new Vector3(0,0,0);
 		}else{
 			arrowBox[1].enabled = true;
-			arrowTf[1].localPosition = new Vector3(p,0,0);
+			arrowTf[1].localPosition = new Vector3(arrowOffset,0,0);
 		}
 	}
 	
