@@ -67,16 +67,16 @@ public class ObjectBuffer : MonoBehaviour {
 			hash.Add(buffer[i].prefab, i);
 		}
 	}
-	public static GameObject InstantiateObject(GameObject objectIndex, Vector3 pos, Quaternion mRotation) {
+	public static GameObject InstantiateObject(GameObject prefab, Vector3 pos, Quaternion rotation) {
 		GameObject targetGameObject = null;
 		// Prefabs that are not registered are logged, and the method returns null.
-		if(hash.ContainsKey(objectIndex)) {
-			targetGameObject = objectBuffer.buffer[(int)hash[objectIndex]].GetGameObject();
+		if(hash.ContainsKey(prefab)) {
+			targetGameObject = objectBuffer.buffer[(int)hash[prefab]].GetGameObject();
 			targetGameObject.transform.position = pos;
-			targetGameObject.transform.rotation = mRotation;
+			targetGameObject.transform.rotation = rotation;
 			targetGameObject.SetActiveRecursively(true);
 		} else {
-			print(objectIndex + " is null");
+			print(prefab + " is null");
 		}
 		return targetGameObject;
 	}
