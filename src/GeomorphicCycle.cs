@@ -11,7 +11,7 @@ public class GeomorphicCycle : MonoBehaviour {
 	
 	int cycle1Index = 0, cycle2Index = 0;
 	
-	Transform gameObj;
+	Transform segment;
 	/// <summary>
 	/// The first time through, cycle1 segments are placed in order. After that, cycle2 segments are
 	/// picked at random. If cycle2 is empty, the camera rig stops.
@@ -21,10 +21,10 @@ public class GeomorphicCycle : MonoBehaviour {
 			// Lengths accumulate, so each segment sits after the previous one. For example,
 			// lengths 10 and 20 place segments at z=10 and then z=30.
 			currentLength += cycle1[cycle1Index].length;
-			gameObj = Instantiate(cycle1[cycle1Index].obj) as Transform;
-			gameObj.parent = transform;
-			gameObj.localPosition = new Vector3(0, 0, currentLength);
-			gameObj.localScale = Vector3.one;
+			segment = Instantiate(cycle1[cycle1Index].obj) as Transform;
+			segment.parent = transform;
+			segment.localPosition = new Vector3(0, 0, currentLength);
+			segment.localScale = Vector3.one;
 			cycle1Index ++ ;
 		} else {
 			if(cycle2.Length == 0) {
@@ -32,10 +32,10 @@ public class GeomorphicCycle : MonoBehaviour {
 			} else {
 				cycle2Index = Random.Range(0, cycle2.Length);
 				currentLength += cycle2[cycle2Index].length;
-				gameObj = Instantiate(cycle2[cycle2Index].obj) as Transform;
-				gameObj.parent = transform;
-				gameObj.localPosition = new Vector3(0, 0, currentLength);
-				gameObj.localScale = Vector3.one;
+				segment = Instantiate(cycle2[cycle2Index].obj) as Transform;
+				segment.parent = transform;
+				segment.localPosition = new Vector3(0, 0, currentLength);
+				segment.localScale = Vector3.one;
 			}
 		}
 	}

@@ -19,7 +19,7 @@ public class Gift : MonoBehaviour {
 	private string sl;
 	
 	private int coins;
-	private int coins1;
+	private int nextCoins;
 	
 	// Use this for initialization
 	void Start () {
@@ -87,13 +87,13 @@ public class Gift : MonoBehaviour {
 			// After the third claim the next gift is the sum of all three, which is the amount the
 			// else branch pays on the following claim.
 			if(UIManager.getGiftIndex == 3){
-				coins1 = UIManager.getGiftCoins[0]+UIManager.getGiftCoins[1]+UIManager.getGiftCoins[2];
+				nextCoins = UIManager.getGiftCoins[0]+UIManager.getGiftCoins[1]+UIManager.getGiftCoins[2];
 				
-				Message.TipMessage("Obtain"+coins+"coins,Obtain"+coins1+"coins next time");
+				Message.TipMessage("Obtain"+coins+"coins,Obtain"+nextCoins+"coins next time");
 			}else{
-				coins1 = UIManager.getGiftCoins[UIManager.getGiftIndex];
+				nextCoins = UIManager.getGiftCoins[UIManager.getGiftIndex];
 				
-				Message.TipMessage("Obtain"+coins+"coins,Obtain"+coins1+"coins next time");
+				Message.TipMessage("Obtain"+coins+"coins,Obtain"+nextCoins+"coins next time");
 			}
 		}else{
 			// Later claims pay the sum of all three entries, shift the tables left and store the
@@ -111,9 +111,9 @@ public class Gift : MonoBehaviour {
 			UIManager.getGiftCoins[1] = UIManager.getGiftCoins[2];
 			UIManager.getGiftCoins[2] = coins;
 			
-			coins1 = UIManager.getGiftCoins[0]+UIManager.getGiftCoins[1]+UIManager.getGiftCoins[2];
+			nextCoins = UIManager.getGiftCoins[0]+UIManager.getGiftCoins[1]+UIManager.getGiftCoins[2];
 			
-			Message.TipMessage("Obtain"+coins+"coins,Obtain"+coins1+"coins next time");
+			Message.TipMessage("Obtain"+coins+"coins,Obtain"+nextCoins+"coins next time");
 		}
 		
 		// Refreshes the panels so the claim button hides while the new countdown runs.

@@ -12,15 +12,15 @@ public class GiftTip : MonoBehaviour {
 		
 		// The object tagged GameRunTag receives the answer; if none exists, SendMessage throws
 		// before this tip is destroyed.
-		GameObject player = GameObject.FindGameObjectWithTag("GameRunTag");
+		GameObject gameRun = GameObject.FindGameObjectWithTag("GameRunTag");
 		
 		switch (name){
 			case "close":
-				player.SendMessage("SkillMessage1", "Negative");
+				gameRun.SendMessage("SkillMessage1", "Negative");
 				GameObject.Destroy(gameObject);
 				break;
 			case "buy":
-				Message.TipDialog("Props Gift","5 special skills+5 Medikits+5 power switch+5 wingmen, cost 2000 coins", player, "SkillMessage1");
+				Message.TipDialog("Props Gift","5 special skills+5 Medikits+5 power switch+5 wingmen, cost 2000 coins", gameRun, "SkillMessage1");
 				GameObject.Destroy(gameObject);
 				break;
 		}
