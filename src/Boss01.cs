@@ -23,7 +23,7 @@ public class Boss01 : Boss
 		UIManager.npcBoss = new Transform[]{thisTransform};
 	}
 
-	float g;
+	float fallSpeed;
 	void Update () 
 	{
 		if(UIManager.UIManagerScript.uiState == UIManager.UISTATE.GameRun)
@@ -150,13 +150,13 @@ public class Boss01 : Boss
 	
 	void Fall()
 	{
-		// g grows by one each frame up to 10, so the fall speeds up over the first ten frames and
-		// then holds at 10 units per second.
-		if(g < 10)
+		// fallSpeed grows by one each frame up to 10, so the fall speeds up over the first ten
+		// frames and then holds at 10 units per second.
+		if(fallSpeed < 10)
 		{
-			g ++;
+			fallSpeed ++;
 		}
-		thisTransform.Translate(-Vector3.up * g * Time.deltaTime, Space.World);
+		thisTransform.Translate(-Vector3.up * fallSpeed * Time.deltaTime, Space.World);
 		thisTransform.Rotate(thisTransform.forward, Time.deltaTime * 180.0f, Space.World);
 		thisTransform.Translate(thisTransform.forward * 10 * Time.deltaTime, Space.World);
 		thisTransform.Rotate(Quaternion.Euler(thisTransform.eulerAngles.x, thisTransform.eulerAngles.y, 0) * -Vector3.right, Time.deltaTime * -30.0f, Space.World);

@@ -22,8 +22,8 @@ public class MainMenu : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Calls a static method on an Android Java class, so this only runs on an Android device.
-		AndroidJavaClass m = new AndroidJavaClass("com.gamemenu.engine.SDK");
-        m.CallStatic("onGameMenuHome");
+		AndroidJavaClass sdk = new AndroidJavaClass("com.gamemenu.engine.SDK");
+        sdk.CallStatic("onGameMenuHome");
 		//Determine whether the application is a copy, and if so exit directly
 		try{
 			string className = "com.unity3d.player.UnityPlayer";       

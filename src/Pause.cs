@@ -12,8 +12,8 @@ public class Pause : MonoBehaviour {
 	AsyncOperation async;
 	
 	void Start(){
-		AndroidJavaClass m = new AndroidJavaClass("com.gamemenu.engine.SDK");
-	    m.CallStatic("onGamePause");
+		AndroidJavaClass sdk = new AndroidJavaClass("com.gamemenu.engine.SDK");
+	    sdk.CallStatic("onGamePause");
 		// Pauses gameplay while the menu is open; every exit path must restore timeScale to 1.
 		Time.timeScale = 0;
 		for(int i = 0;i < anima.Length;i++){

@@ -5,8 +5,8 @@ public class TerrainCollision : MonoBehaviour {
 	public GameObject destroyParticle1;
 	Transform thisTransform;
 	Ray ray;
-	float a;
-	float h;
+	float angle;
+	float height;
 	void Start () {
 		thisTransform = transform;
 	}
@@ -29,13 +29,13 @@ public class TerrainCollision : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// This finds the point along the camera ray to the target at a vertical drop of h=10 below the
-	/// camera. For example, at a 60° angle from down, the distance is 10/cos60° = 20.
+	/// This finds the point along the camera ray to the target at a vertical drop of height=10 below
+	/// the camera. For example, at a 60° angle from down, the distance is 10/cos60° = 20.
 	/// </summary>
 	public Vector3 CountTarget(Transform tra) {
 		ray = new Ray(UIManager.UIManagerScript.gameCameraTrans.position, tra.position - UIManager.UIManagerScript.gameCameraTrans.position);
-		a = Vector3.Angle(ray.direction, Vector3.down);
-		h = 10;
-		return ray.GetPoint(h / Mathf.Cos(a / 180 *  3.1415926f));
+		angle = Vector3.Angle(ray.direction, Vector3.down);
+		height = 10;
+		return ray.GetPoint(height / Mathf.Cos(angle / 180 *  3.1415926f));
 	}
 }
