@@ -11,7 +11,7 @@ public class Shop : MonoBehaviour {
 	void Start () {
 		curButton = string.Empty;
 		for(int x=0;x<tween.Length;x++){
-			tween[x].Toggle();;
+			tween[x].Toggle();
 		}
 	}
 	
@@ -55,7 +55,7 @@ public class Shop : MonoBehaviour {
 		case "Return":
 			UIManager.isClickButton = true;
 			for(int x=0;x<tween.Length;x++){
-				tween[x].Toggle();;
+				tween[x].Toggle();
 			}
 			break;
 		}
