@@ -37,8 +37,8 @@ public class ExploControl : MonoBehaviour {
 		
 	}
 	
-	IEnumerator InstantiateDelayed (ExplosionPart go) {
-		yield return new WaitForSeconds(go.delay);
-		Instantiate(go.gameObject, transform.position + Vector3.up * go.yOffset, Quaternion.identity);
+	IEnumerator InstantiateDelayed (ExplosionPart part) {
+		yield return new WaitForSeconds(part.delay);
+		Instantiate(part.gameObject, transform.position + Vector3.up * part.yOffset, Quaternion.identity);
 	}
 }
