@@ -178,7 +178,8 @@ public class MainMenu : MonoBehaviour {
 		    }
 		    return;
 		}
-		if(curButton == "3")
+		// Buttons 4 and 5 animate out like 1 and 3, and AnimaFinish opens About and Help.
+		if(curButton == "3" || curButton == "4" || curButton == "5")
 		{
 			UIManager.isClickButton = true;
 			
@@ -186,25 +187,6 @@ public class MainMenu : MonoBehaviour {
 			  anima[i].Toggle();
 		    }
 		    return;
-		}
-		// Buttons 4 and 5 animate out like 1 and 3, and AnimaFinish opens About and Help.
-		if(curButton == "4")
-		{
-			UIManager.isClickButton = true;
-			
-			for(int i = 0;i < anima.Length;i++){
-			  anima[i].Toggle();
-		    }
-			return;
-		}
-		if(curButton == "5")
-		{
-			UIManager.isClickButton = true;
-			
-			for(int i = 0;i < anima.Length;i++){
-			  anima[i].Toggle();
-		    }
-			return;
 		}
 		if(curButton == "6")
 		{
