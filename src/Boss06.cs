@@ -29,8 +29,6 @@ public class Boss06 : Boss
 
 		Init();
 
-		blood = this.maxBlood;
-
 
 
 		state = "move1";
